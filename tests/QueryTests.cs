@@ -3,6 +3,11 @@ using Xunit;
 
 public class QueryTests
 {
+    static QueryTests()
+    {
+        Service.Start(new[] { "--urls", "https://localhost:5444" });
+    }
+
     [Fact]
     public void RequestPathHoldsHostModeViewAndEscapedParameters()
     {
@@ -39,11 +44,31 @@ public class QueryTests
     }
 
     [Fact]
-    public void UpdateReplyGivesKeyAndDataInOrder()
+    public void ServiceAnswersAnUpdateThenATableQuery()
     {
-        Query query = new Query { QueryMode = "update" };
-        Assert.True(query.ParseResponse("""{"people": {"Id": 7.9, "data": ["b", "a"]}}"""));
-        Assert.Equal(7, query.Key);
-        Assert.Equal(new[] { "b", "a" }, query.Data);
+        Query.DefaultHost = "localhost:5444/";
+        Query query = new Query();
+        query.AddParam("Id", "3");
+        query.AddParam("name", "Ann B&C");
+        query.BeginRequest("people", "update");
+        Assert.True(query.ParseResponse());
+        Assert.Equal(3, query.Key);
+        Assert.Equal(new[] { "3", "Ann B&C" }, query.Data);
+
+        query.BeginRequest("people");
+        Assert.True(query.ParseResponse());
+        Assert.Equal("people", query.RootName);
+        Assert.Equal(new[] { "Id", "name" }, query.Columns.ConvertAll(column => column.Name));
+        Assert.Equal("Ann B&C", Assert.Single(query.Rows)["name"]);
+        Assert.Equal(1, query.ResultCount);
+    }
+
+    [Fact]
+    public void FailedRequestTellsWhy()
+    {
+        Query query = new Query("localhost:1/", "people");
+        query.BeginRequest();
+        Assert.True(query.HasError);
+        Assert.Contains("refused", query.Error);
     }
 }
